@@ -102,7 +102,7 @@ public class AttacherObjects : Interactable_j
                         PlacingObjectData _places = item.GetComponent<PlacingObjectData>();
                         if (_places.arrayOfPoints_j.Length != 0)
                         {
-                            int index = FindNearestAvailableChildPointInArea(colIndex);
+                            int index = FindNearestAvailableChildPointInArea(i);
                             if (index == -1)
                             {
                                 continue;

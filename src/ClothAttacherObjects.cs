@@ -38,7 +38,7 @@ public class ClothAttacherObjects : Interactable_j
 
                         if (_places.arrayOfPoints_j.Length != 0)
                         {
-                            int index = FindNearestAvailableChildPointInArea(colIndex);
+                            int index = FindNearestAvailableChildPointInArea(i);
                             if (index != -1)
                             {
                                 Transform _pointFound = _places.arrayOfPoints_j[index];

@@ -16,7 +16,8 @@ public class DragOBj : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        
+        itemXvalue = bgTransform.GetComponent<SpriteRenderer>().bounds.size.x / 2;
+        itemYvalue = bgTransform.GetComponent<SpriteRenderer>().bounds.size.y / 2;
     }
 
     // Update is called once per frame

@@ -7,6 +7,8 @@ using UnityEngine;
 using DG.Tweening;
 using System.Collections.Generic;
 
+public enum lockerState { open, close }
+
 public class LockerObject_j : MonoBehaviour {
 
 	lockerState currentState;

@@ -145,3 +145,10 @@ public class MyLevelData
         arrayOfStructure = new serializationInfo[allObjectSize];
     }
 }
+
+[System.Serializable]
+public class serializationInfo
+{
+    public int parentIndex;
+    public int childIndex;
+}
