@@ -47,7 +47,7 @@ public class StateSaverAndLoader : MonoBehaviour
             levelData.arrayOfPositionsY[i] = arrayOfObjectStateToSave[i].transform.localPosition.y;
             levelData.arrayOfPositionsZ[i] = arrayOfObjectStateToSave[i].transform.localPosition.z;
             levelData.arrayOfBaseSortingOrder[i] = arrayOfObjectStateToSave[i].GetLowesetSortingOrder();
-            levelData.arrayOfSortingLayerName[i] = arrayOfObjectStateToSave[i].GetComponentInChildren<SpriteRenderer>() ? arrayOfObjectStateToSave[i].GetComponentInChildren<SpriteRenderer>().sortingLayerName : arrayOfObjectStateToSave[i].GetComponentInChildren<Anima2D.SpriteMeshInstance>().sortingLayerName;
+            levelData.arrayOfSortingLayerName[i] = arrayOfObjectStateToSave[i].GetComponentInChildren<SpriteRenderer>(true) ? arrayOfObjectStateToSave[i].GetComponentInChildren<SpriteRenderer>(true).sortingLayerName : arrayOfObjectStateToSave[i].GetComponentInChildren<Anima2D.SpriteMeshInstance>(true).sortingLayerName;
             levelData.arrayOfIsAllowToDrag[i] = arrayOfObjectStateToSave[i].isAllowToDrag;
             levelData.arrayOfActiveStatus[i] = arrayOfObjectStateToSave[i].gameObject.activeSelf;
         }
