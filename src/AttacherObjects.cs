@@ -68,6 +68,11 @@ public class AttacherObjects : Interactable_j
         endPoint = threadUsing.arrayOfThreadPoints[threadUsing.arrayOfThreadPoints.Length-1];
     }
 
+    private void OnDisable()
+    {
+        Destroy(threadUsing.gameObject);
+    }
+
     // Start is called before the first frame update
     void Start()
     {

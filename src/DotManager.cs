@@ -69,7 +69,7 @@ public class DotManager : MonoBehaviour
                     currentDot.GetComponent<Renderer>().material.color = Color.red;
                 currentLine = currentDot.GetComponent<LineRenderer>();
                 
-                currentLine.SetPosition(0, pointerToPoint.localPosition);
+                currentLine.SetPosition(0, pointerToPoint.position);
                 currentLine.sortingOrder = currentSortingOrder++;
             }
                 else

@@ -210,7 +210,7 @@ public class Interactable_j : MonoBehaviour {
 							}
 
 							if (currObjectData.clipToPlay_j != null) {
-								GetComponent<Animator> ().Play (currObjectData.clipToPlay_j.name);
+								transform.root.GetComponent<Animator> ().Play (currObjectData.clipToPlay_j.name);
 							}
 
 						} else {
@@ -264,7 +264,7 @@ public class Interactable_j : MonoBehaviour {
     /// <summary>
     /// Returns the index of the closest usable point in the area at
     /// arrayOfAreasToCollideWith[Index], or -1. An empty point scores its distance, the point this
-    /// item is parented to scores 0, and a taken point scores 100 when the item has no parent.
+    /// item is parented to scores 0, and a point taken by another item scores 100.
     /// Example: distances 1.2, taken and 0.7 give index 2.
     /// </summary>
     protected int FindNearestAvailableChildPointInArea(int Index)
@@ -278,6 +278,8 @@ public class Interactable_j : MonoBehaviour {
 				if (transform.parent != null) {
 					if (transform.parent.GetInstanceID () == currObjectData.arrayOfPoints_j [i2].GetInstanceID ()) {
 						distForAreasPoints [i2] = 0;
+					} else {
+						distForAreasPoints [i2] = 100;
 					}
 				} else {
 					distForAreasPoints [i2] = 100;
@@ -400,7 +402,7 @@ public class Interactable_j : MonoBehaviour {
 		transform.parent = initParent;
 		transform.localScale = originalScale;
 		transform.localPosition = originalPosition;
-		transform.rotation = originalRotation;
+		transform.localRotation = originalRotation;
 
 		isAllowToDrag = initAllowToDrag;
 

@@ -106,14 +106,16 @@ public class ItemDraging_j : MonoBehaviour {
 	}
 	IEnumerator OnTouchEnded()
 	{
-		// The drop is handled 0.1 s after release. selectedItem_j is cleared before InteractedWith
-		// runs, so a new press can start cleanly.
+		// The drop of the released item is handled 0.1 s after release. selectedItem_j is cleared
+		// before InteractedWith runs, unless a new press has taken another item meanwhile.
+		GameObject tempObject_j = selectedItem_j;
 		yield return new WaitForSeconds (0.1f);
-		if (selectedItem_j != null) {
-			CameraMovement_j.stop=false;
-			GameObject tempObject_j = selectedItem_j;
-			selectedItem_j = null;
-			stop=false;
+		if (tempObject_j != null && selectedItem_j != null) {
+			if (selectedItem_j == tempObject_j) {
+				CameraMovement_j.stop=false;
+				selectedItem_j = null;
+				stop=false;
+			}
 			Interactable_j hitCollider_j=tempObject_j.GetComponent<Interactable_j> ();
 
 			hitCollider_j.InteractedWith (); 

@@ -22,6 +22,7 @@ public class LockerObject_j : MonoBehaviour {
 		}
 		set {
 			currentState = value;
+			transform.DOKill ();
 			if (currentState == lockerState.open) {
 				OpenTheLocker ();
 			} else if (currentState == lockerState.close) {

@@ -391,7 +391,7 @@ public class UniversalDownButton : MonoBehaviour
 			}
 			else
 			{
-				gameObject.transform.DORotate(new Vector3(-0, 0, 0), 0.1f,RotateMode.LocalAxisAdd).OnComplete(() =>
+				gameObject.transform.DORotate(new Vector3(-0, 114, 0), 0.1f,RotateMode.LocalAxisAdd).OnComplete(() =>
 				{
 					GetComponent<PolygonCollider2D>().enabled = true;
 					light1.SetActive(false);

@@ -1,6 +1,6 @@
-// Stand-in for DOTween (DG.Tweening): the transform tweens that src/ starts, SetDelay, OnComplete
-// and DOPause. Each tween moves its value linearly from where it is when it starts to the end
-// over its duration as the host's frames pass, then calls its OnComplete. Not DOTween's code.
+// Stand-in for DOTween (DG.Tweening): the transform tweens that src/ starts, SetDelay, OnComplete,
+// DOKill and DOPause. Each tween moves its value linearly from where it is when it starts to the
+// end over its duration as the host's frames pass, then calls its OnComplete. Not DOTween's code.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -26,7 +26,7 @@ namespace DG.Tweening
             foreach (Tween t in running.ToArray())
             {
                 if (!t.target) running.Remove(t);
-                if (!t.target || t.paused) continue;
+                if (!t.target || t.paused || !running.Contains(t)) continue;
                 t.elapsed += deltaTime;
                 if (t.elapsed < t.delay) continue;
                 if (t.apply == null) t.apply = t.begin();
@@ -145,6 +145,11 @@ namespace DG.Tweening
                 if (mode == RotateMode.LocalAxisAdd) return k => set(start * Quaternion.Euler(end * k));
                 return k => set(Quaternion.Euler(Mathf.LerpAngle(from.x, end.x, k), Mathf.LerpAngle(from.y, end.y, k), Mathf.LerpAngle(from.z, end.z, k)));
             });
+        }
+
+        public static int DOKill(this Component target)
+        {
+            return Tween.running.RemoveAll(t => t.target == target.transform);
         }
 
         public static int DOPause(this Component target)

@@ -53,6 +53,20 @@ public class DragTests : Rooms
         Assert.Same(shelf.arrayOfPoints_j[1], items[1].transform.parent);
         Assert.Null(items[2].transform.parent);
         Near(new Vector3(-3, -3, 0), items[2].transform.position);
+
+        items[2].transform.parent = new GameObject("Room").transform;
+        items[2].transform.position = new Vector3(2.2f, 1.3f, 0);
+        items[2].InteractedWith();
+        Assert.Null(items[2].transform.parent);
+
+        Host.Press(items[1].transform.position);
+        Host.Frame();
+        Host.Release();
+        Host.Frame();
+        Host.Press(items[2].transform.position);
+        Host.Run(0.2f);
+        Assert.Same(shelf.arrayOfPoints_j[1], items[1].transform.parent);
+        Assert.Same(items[2].gameObject, ItemDraging_j.selectedItem_j);
     }
 
     [Fact]
@@ -65,13 +79,16 @@ public class DragTests : Rooms
             Room();
             bin = Area("Bin", new Vector3(-3, 1, 0), new Vector3(-3, 1.5f, 0));
             bin.isTouchedObjectReset = true;
+            bin.clipToPlay_j = new AnimationClip { name = "Pop" };
+            bin.gameObject.AddComponent<Animator>();
             table = Area("Table", new Vector3(3, 1, 0));
             table.sortingOrderOfPlacingObject = 7;
             cup = Item<Interactable_j>("Cup", new Vector3(0, -3, 0), bin, table);
             plate = Item<Interactable_j>("Plate", new Vector3(1, -3, 0), bin, table);
         });
 
-        Drag(cup.transform.position, new Vector3(-3, 1.2f, 0));
+        Drag(cup.transform.position, new Vector3(-3, 3, 0));
+        Assert.Equal("Pop", bin.GetComponent<Animator>().playingState);
         Assert.Null(cup.transform.parent);
         Near(new Vector3(0, -3, 0), cup.transform.position);
         Assert.Equal(Vector3.one.ToString(), cup.transform.localScale.ToString());
@@ -448,6 +465,11 @@ public class DragTests : Rooms
         Drag(kite.transform.position, new Vector3(0, 4, 0));
         Assert.Null(kite.transform.parent);
         Near(new Vector3(-2, -3, 0), kite.transform.position);
+
+        kite.enabled = false;
+        kite.enabled = true;
+        Host.Frame();
+        Assert.Single(GameObject.FindGameObjectsWithTag("Thread"));
     }
 
     [Fact]
@@ -485,6 +507,12 @@ public class DragTests : Rooms
         Host.Run(1);
         Assert.Equal(0, locker.transform.rotation.eulerAngles.y, 1);
         Assert.False(CameraMovement_j.stop);
+
+        Click(new Vector3(-3, 0, 0));
+        Click(new Vector3(-3, 0, 0));
+        Host.Run(1);
+        Assert.False(cup.isAllowToDrag);
+        Assert.Equal(0, locker.transform.rotation.eulerAngles.y, 1);
     }
 
     [Fact]
@@ -547,6 +575,7 @@ public class DragTests : Rooms
         LineRenderer first = sticky.transform.GetChild(0).GetComponent<LineRenderer>();
         Assert.Equal(Color.red, first.material.color);
         Assert.Equal(3, first.positionCount);
+        Near(Vector3.zero, first.GetPosition(0));
         Near(new Vector3(1, 0, 0), first.GetPosition(2));
 
         Drag(pen.transform.position, new Vector3(-1, 0.5f, 0));

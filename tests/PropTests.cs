@@ -138,7 +138,7 @@ public class PropTests : Rooms
     }
 
     [Fact]
-    public void DoorSwingsOpenThenLightsUpAndTheNextClickPutsTheLightOut()
+    public void DoorSwingsOpenThenLightsUpAndTheNextClickShutsItAndPutsTheLightOut()
     {
         GameObject light = null;
         UniversalDownButton door = null;
@@ -159,6 +159,10 @@ public class PropTests : Rooms
         Click(Vector3.zero);
         Host.Run(0.2f);
         Assert.False(light.activeSelf);
+        Assert.Equal(0, door.transform.rotation.eulerAngles.y, 0.01f);
+        Click(Vector3.zero);
+        Host.Run(1);
+        Assert.True(light.activeSelf);
     }
 
     [Fact]
@@ -336,7 +340,7 @@ public class PropTests : Rooms
     }
 
     [Fact]
-    public void ClockHandTurnsByItsRotationZLessOneAndAHalfDegreesOverThreeSeconds()
+    public void ClockHandTurnsFromItsAngleOneAndAHalfDegreesBackOverThreeSeconds()
     {
         clockMovement clock = null;
         Transform hour = null, minute = null;
@@ -348,7 +352,7 @@ public class PropTests : Rooms
             minute = Child("Minute", clock.gameObject).transform;
             minute.rotation = Quaternion.Euler(0, 0, 90);
         });
-        float turn = minute.rotation.z - 1.5f;
+        float turn = -1.5f;
 
         clock.clockIncrement();
         Host.Run(1.5f);
