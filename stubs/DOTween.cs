@@ -26,7 +26,7 @@ namespace DG.Tweening
             foreach (Tween t in running.ToArray())
             {
                 if (!t.target) running.Remove(t);
-                if (!t.target || t.paused || !running.Contains(t)) continue;
+                if (!t.target || t.paused) continue;
                 t.elapsed += deltaTime;
                 if (t.elapsed < t.delay) continue;
                 if (t.apply == null) t.apply = t.begin();
