@@ -12,7 +12,7 @@ public class CameraMovement_j : MonoBehaviour
 
     float maximum_CameraX_j;
 
-    Vector3 currentTouchPosition_j_j = Vector3.zero;
+    Vector3 touchStartingPosition_j = Vector3.zero;
     Vector3 currentTouchPosition = Vector3.zero;
     Vector3 CameraStartingPostion_j = Vector3.zero;
 
@@ -62,7 +62,7 @@ public class CameraMovement_j : MonoBehaviour
 
         if (!stop)
         {
-            currentTouchPosition_j_j = Input.mousePosition;
+            touchStartingPosition_j = Input.mousePosition;
             CameraStartingPostion_j = transform.position;
             onTouchMove = true;
         }
@@ -73,7 +73,7 @@ public class CameraMovement_j : MonoBehaviour
         if (!stop)
         {
             currentTouchPosition = Input.mousePosition;
-            Vector3 diferenceOfPosition = myCamera_j.ScreenToWorldPoint(currentTouchPosition) - myCamera_j.ScreenToWorldPoint(currentTouchPosition_j_j);
+            Vector3 diferenceOfPosition = myCamera_j.ScreenToWorldPoint(currentTouchPosition) - myCamera_j.ScreenToWorldPoint(touchStartingPosition_j);
             diferenceOfPosition *= -1;
             Vector3 MyFuturePosition = CameraStartingPostion_j + diferenceOfPosition;
 
@@ -89,10 +89,10 @@ public class CameraMovement_j : MonoBehaviour
 
     void SetCameraRelatedSettings()
     {
-        float horzExtebt = myCamera_j.orthographicSize * Screen.width / Screen.height;
+        float horzExtent = myCamera_j.orthographicSize * Screen.width / Screen.height;
         float leftSide = bgTransform_j.position.x - (bgTransform_j.GetComponent<SpriteRenderer>().bounds.size.x / 2);
         float rightSide = bgTransform_j.position.x + (bgTransform_j.GetComponent<SpriteRenderer>().bounds.size.x / 2);
-        minimum_CameraX_j = leftSide + horzExtebt;
-        maximum_CameraX_j = rightSide - horzExtebt;
+        minimum_CameraX_j = leftSide + horzExtent;
+        maximum_CameraX_j = rightSide - horzExtent;
     }
 }

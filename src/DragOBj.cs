@@ -11,13 +11,13 @@ public class DragOBj : MonoBehaviour
     Vector3 ScreenPointer;
     public Transform bgTransform;
 
-    float itemXvalue;
-    float itemYvalue;
+    float bgHalfWidth;
+    float bgHalfHeight;
     // Start is called before the first frame update
     void Start()
     {
-        itemXvalue = bgTransform.GetComponent<SpriteRenderer>().bounds.size.x / 2;
-        itemYvalue = bgTransform.GetComponent<SpriteRenderer>().bounds.size.y / 2;
+        bgHalfWidth = bgTransform.GetComponent<SpriteRenderer>().bounds.size.x / 2;
+        bgHalfHeight = bgTransform.GetComponent<SpriteRenderer>().bounds.size.y / 2;
     }
 
     // Update is called once per frame
@@ -66,8 +66,8 @@ public class DragOBj : MonoBehaviour
             CurrentPosition = Camera.main.ScreenToWorldPoint(ScreenPointer) + offset;
 
             Vector3 finalPosition = new Vector3(
-                Mathf.Clamp(CurrentPosition.x, bgTransform.position.x - itemXvalue, bgTransform.position.x + itemXvalue),
-                Mathf.Clamp(CurrentPosition.y, bgTransform.position.y - itemYvalue, bgTransform.position.y + itemYvalue), 0);
+                Mathf.Clamp(CurrentPosition.x, bgTransform.position.x - bgHalfWidth, bgTransform.position.x + bgHalfWidth),
+                Mathf.Clamp(CurrentPosition.y, bgTransform.position.y - bgHalfHeight, bgTransform.position.y + bgHalfHeight), 0);
             SelectedItem.transform.position = finalPosition;
         }
     }
