@@ -60,13 +60,13 @@ public class Interactable_j : MonoBehaviour {
 
 		// The item's draw order at rest; ResetMe puts the lowest child renderer back on this
 		// value.
-		initSortingOrder = GetLowesetSortingOrder();
+		initSortingOrder = GetLowestSortingOrder();
 	}
 
 	public void ChangeMySortingOrder()
 	{
 		float particularYPosition_j = transform.position.y;
-		int maxOrderLayerOfOtherObjects = 0, jMaxOrderLayerOfOtherObjects=0;
+		int maxOrderOfOtherObjects = 0, orderOfOtherObject=0;
 		// Only other draggable items within 0.4 units are found, and the 0.5 distance check
 		// narrows them further. Each one found contributes its highest child sorting order, so
 		// this item is stacked above the tallest nearby one.
@@ -76,21 +76,21 @@ public class Interactable_j : MonoBehaviour {
 			// well.
 			if (areasHere [xj].name != gameObject.name && areasHere[xj].GetComponent<Interactable_j>()) {
 				if (Vector3.Distance (areasHere [xj].transform.position, transform.position) <= 0.5f) {
-					jMaxOrderLayerOfOtherObjects = areasHere[xj].GetComponent<Interactable_j>().GetHighestSortingOrder ();
-					if (jMaxOrderLayerOfOtherObjects > maxOrderLayerOfOtherObjects) {
-						maxOrderLayerOfOtherObjects = jMaxOrderLayerOfOtherObjects;
+					orderOfOtherObject = areasHere[xj].GetComponent<Interactable_j>().GetHighestSortingOrder ();
+					if (orderOfOtherObject > maxOrderOfOtherObjects) {
+						maxOrderOfOtherObjects = orderOfOtherObject;
 					}
 				}
 			}
 		}
 
-		// Worked example: with Screen.height 1080 (540 from centre) and y = 1.23, jsy becomes 123,
-		// then |540 − 123| = 417. A neighbour topping out at 5 gives a final order of 422. While
-		// y*100 stays below the half height, a lower item gets a higher order.
-		int jsy = (int)(particularYPosition_j * 100);
-		jsy = Mathf.Abs ((int)screenHeightFromCenter - jsy);
+		// Worked example: with Screen.height 1080 (540 from centre) and y = 1.23, orderFromHeight
+		// becomes 123, then |540 − 123| = 417. A neighbour topping out at 5 gives a final order of
+		// 422. While y*100 stays below the half height, a lower item gets a higher order.
+		int orderFromHeight = (int)(particularYPosition_j * 100);
+		orderFromHeight = Mathf.Abs ((int)screenHeightFromCenter - orderFromHeight);
 
-		ChangeMySortingOrderAccordingToPlace (jsy + maxOrderLayerOfOtherObjects);
+		ChangeMySortingOrderAccordingToPlace (orderFromHeight + maxOrderOfOtherObjects);
 	}
 
 	/// <summary>
@@ -234,23 +234,22 @@ public class Interactable_j : MonoBehaviour {
                 // Among all Ground-tagged objects, the nearest by straight-line distance supplies
                 // the landing height. The hit ground itself is active and tagged, so the array is
                 // never empty here.
-                GameObject[] tempAr_j=GameObject.FindGameObjectsWithTag ("Ground");
-				float[] arDistance=new float[tempAr_j.Length];
-				for (int i = 0; i < arDistance.Length; i++) {
-					arDistance [i] = Vector3.Distance (transform.position, tempAr_j [i].transform.position);
+                GameObject[] arrayOfGroundAreas=GameObject.FindGameObjectsWithTag ("Ground");
+				float[] arrayOfDistances=new float[arrayOfGroundAreas.Length];
+				for (int i = 0; i < arrayOfDistances.Length; i++) {
+					arrayOfDistances [i] = Vector3.Distance (transform.position, arrayOfGroundAreas [i].transform.position);
 				}
-				float shortestDist=arDistance[0];
-				int index_j = 0;
-				for (int i = 1; i < arDistance.Length; i++) {
-					if (shortestDist > arDistance [i]) {
-						shortestDist = arDistance [i];
-						index_j = i;
+				float shortestDist=arrayOfDistances[0];
+				int indexOfShortestDistance = 0;
+				for (int i = 1; i < arrayOfDistances.Length; i++) {
+					if (shortestDist > arrayOfDistances [i]) {
+						shortestDist = arrayOfDistances [i];
+						indexOfShortestDistance = i;
 					}
 				}
-				Transform tran_j = tempAr_j [index_j].transform;
 				// Sorting is redone only after the fall, because ChangeMySortingOrder reads the
 				// final y.
-				transform.DOMoveY (tran_j.transform.position.y, 0.5f).OnComplete (() => {
+				transform.DOMoveY (arrayOfGroundAreas [indexOfShortestDistance].transform.position.y, 0.5f).OnComplete (() => {
 					ChangeMySortingOrder ();
 				});
 				return;
@@ -305,72 +304,72 @@ public class Interactable_j : MonoBehaviour {
 	/// below this object, inactive ones included. The object needs at least one of either, since
 	/// the seed reads element 0.
 	/// </summary>
-	public int GetLowesetSortingOrder()
+	public int GetLowestSortingOrder()
 	{
 		SpriteRenderer[] arrayOfToolsSR_j= GetComponentsInChildren<SpriteRenderer>(true);
 		Anima2D.SpriteMeshInstance[] arrayOfToolsSMI_j= GetComponentsInChildren<Anima2D.SpriteMeshInstance>(true);
-		int minSortingLayer = (arrayOfToolsSR_j.Length != 0) ? arrayOfToolsSR_j [0].sortingOrder : arrayOfToolsSMI_j [0].sortingOrder;
+		int minSortingOrder = (arrayOfToolsSR_j.Length != 0) ? arrayOfToolsSR_j [0].sortingOrder : arrayOfToolsSMI_j [0].sortingOrder;
 		for (int i3 = 0; i3 < arrayOfToolsSR_j.Length; i3++) {
-			if (minSortingLayer > arrayOfToolsSR_j [i3].sortingOrder) {
-				minSortingLayer = arrayOfToolsSR_j [i3].sortingOrder;
+			if (minSortingOrder > arrayOfToolsSR_j [i3].sortingOrder) {
+				minSortingOrder = arrayOfToolsSR_j [i3].sortingOrder;
 			}
 		}
 		for (int i4 = 0; i4 < arrayOfToolsSMI_j.Length; i4++) {
-			if (minSortingLayer > arrayOfToolsSMI_j [i4].sortingOrder) {
-				minSortingLayer = arrayOfToolsSMI_j [i4].sortingOrder;
+			if (minSortingOrder > arrayOfToolsSMI_j [i4].sortingOrder) {
+				minSortingOrder = arrayOfToolsSMI_j [i4].sortingOrder;
 			}
 		}
 
-		return minSortingLayer;
+		return minSortingOrder;
 	}
 
 	/// <summary>
-	/// Same scan as GetLowesetSortingOrder but returns the highest order; other items call it in
+	/// Same scan as GetLowestSortingOrder but returns the highest order; other items call it in
 	/// ChangeMySortingOrder to stack above this one.
 	/// </summary>
 	public int GetHighestSortingOrder()
 	{
 		SpriteRenderer[] arrayOfToolsSR_j= GetComponentsInChildren<SpriteRenderer>(true);
 		Anima2D.SpriteMeshInstance[] arrayOfToolsSMI_j= GetComponentsInChildren<Anima2D.SpriteMeshInstance>(true);
-		int maxSortingLayer = (arrayOfToolsSR_j.Length != 0) ? arrayOfToolsSR_j [0].sortingOrder : arrayOfToolsSMI_j [0].sortingOrder;
+		int maxSortingOrder = (arrayOfToolsSR_j.Length != 0) ? arrayOfToolsSR_j [0].sortingOrder : arrayOfToolsSMI_j [0].sortingOrder;
 		for (int i3 = 0; i3 < arrayOfToolsSR_j.Length; i3++) {
-			if (maxSortingLayer < arrayOfToolsSR_j [i3].sortingOrder) {
-				maxSortingLayer = arrayOfToolsSR_j [i3].sortingOrder;
+			if (maxSortingOrder < arrayOfToolsSR_j [i3].sortingOrder) {
+				maxSortingOrder = arrayOfToolsSR_j [i3].sortingOrder;
 			}
 		}
 		for (int i4 = 0; i4 < arrayOfToolsSMI_j.Length; i4++) {
-			if (maxSortingLayer < arrayOfToolsSMI_j [i4].sortingOrder) {
-				maxSortingLayer = arrayOfToolsSMI_j [i4].sortingOrder;
+			if (maxSortingOrder < arrayOfToolsSMI_j [i4].sortingOrder) {
+				maxSortingOrder = arrayOfToolsSMI_j [i4].sortingOrder;
 			}
 		}
 
-		return maxSortingLayer;
+		return maxSortingOrder;
 	}
 
 
 	/// <summary>
-	/// Shifts the whole item so its lowest renderer lands on orderLayer while keeping the gaps
-	/// between parts. For example, orders 3, 5 and 7 with orderLayer 20 become 20, 22 and 24. It
+	/// Shifts the whole item so its lowest renderer lands on sortingOrder while keeping the gaps
+	/// between parts. For example, orders 3, 5 and 7 with sortingOrder 20 become 20, 22 and 24. It
 	/// also sets every renderer to the given sorting layer, which replaces the Drag_Layer set
 	/// during a drag.
 	/// </summary>
-	public void ChangeMySortingOrderAccordingToPlace(int orderLayer, string sortingOrderLayer="Default")
+	public void ChangeMySortingOrderAccordingToPlace(int sortingOrder, string sortingLayerName="Default")
 	{
 		// The minimum is read once, before the loops overwrite the orders it is computed from.
-		int minSortingLayerIs = GetLowesetSortingOrder();
+		int minSortingOrderIs = GetLowestSortingOrder();
 			
 		SpriteRenderer[] arrayOfToolsSR_j= GetComponentsInChildren<SpriteRenderer>(true);
 		Anima2D.SpriteMeshInstance[] arrayOfToolsSMI_j= GetComponentsInChildren<Anima2D.SpriteMeshInstance>(true);
-		int prev = 0;
+		int gapFromLowest = 0;
 		for (int i3 = 0; i3 < arrayOfToolsSR_j.Length; i3++) {
-			arrayOfToolsSR_j [i3].sortingLayerName = sortingOrderLayer;
-			prev = arrayOfToolsSR_j [i3].sortingOrder - minSortingLayerIs;
-			arrayOfToolsSR_j [i3].sortingOrder = orderLayer + prev;
+			arrayOfToolsSR_j [i3].sortingLayerName = sortingLayerName;
+			gapFromLowest = arrayOfToolsSR_j [i3].sortingOrder - minSortingOrderIs;
+			arrayOfToolsSR_j [i3].sortingOrder = sortingOrder + gapFromLowest;
 		}
 		for (int i4 = 0; i4 < arrayOfToolsSMI_j.Length; i4++) {
-			arrayOfToolsSMI_j [i4].sortingLayerName = sortingOrderLayer;
-			prev = arrayOfToolsSMI_j [i4].sortingOrder - minSortingLayerIs;
-			arrayOfToolsSMI_j [i4].sortingOrder = orderLayer + prev;
+			arrayOfToolsSMI_j [i4].sortingLayerName = sortingLayerName;
+			gapFromLowest = arrayOfToolsSMI_j [i4].sortingOrder - minSortingOrderIs;
+			arrayOfToolsSMI_j [i4].sortingOrder = sortingOrder + gapFromLowest;
 		}
 	}
 

@@ -46,7 +46,7 @@ public class StateSaverAndLoader : MonoBehaviour
             levelData.arrayOfPositionsX[i] = arrayOfObjectStateToSave[i].transform.localPosition.x;
             levelData.arrayOfPositionsY[i] = arrayOfObjectStateToSave[i].transform.localPosition.y;
             levelData.arrayOfPositionsZ[i] = arrayOfObjectStateToSave[i].transform.localPosition.z;
-            levelData.arrayOfBaseSortingOrder[i] = arrayOfObjectStateToSave[i].GetLowesetSortingOrder();
+            levelData.arrayOfBaseSortingOrder[i] = arrayOfObjectStateToSave[i].GetLowestSortingOrder();
             levelData.arrayOfSortingLayerName[i] = arrayOfObjectStateToSave[i].GetComponentInChildren<SpriteRenderer>(true) ? arrayOfObjectStateToSave[i].GetComponentInChildren<SpriteRenderer>(true).sortingLayerName : arrayOfObjectStateToSave[i].GetComponentInChildren<Anima2D.SpriteMeshInstance>(true).sortingLayerName;
             levelData.arrayOfIsAllowToDrag[i] = arrayOfObjectStateToSave[i].isAllowToDrag;
             levelData.arrayOfActiveStatus[i] = arrayOfObjectStateToSave[i].gameObject.activeSelf;
