@@ -108,17 +108,15 @@ public class ItemDraging_j : MonoBehaviour {
 	{
 		// The drop of the released item is handled 0.1 s after release. selectedItem_j is cleared
 		// before InteractedWith runs, unless a new press has taken another item meanwhile.
-		GameObject tempObject_j = selectedItem_j;
+		GameObject releasedItem_j = selectedItem_j;
 		yield return new WaitForSeconds (0.1f);
-		if (tempObject_j != null && selectedItem_j != null) {
-			if (selectedItem_j == tempObject_j) {
+		if (releasedItem_j != null && selectedItem_j != null) {
+			if (selectedItem_j == releasedItem_j) {
 				CameraMovement_j.stop=false;
 				selectedItem_j = null;
 				stop=false;
 			}
-			Interactable_j hitCollider_j=tempObject_j.GetComponent<Interactable_j> ();
-
-			hitCollider_j.InteractedWith (); 
+			releasedItem_j.GetComponent<Interactable_j> ().InteractedWith (); 
 		}
 	}
 }

@@ -82,12 +82,12 @@ public class LockerObject_j : MonoBehaviour {
 	void LockObjects()
 	{
 		//Locking process..
-		for (int i3 = arrayOfAreaUnderConsidration.Length, i3j=0; i3j < i3; i3j++) {
+		for (int areaCount = arrayOfAreaUnderConsidration.Length, i=0; i < areaCount; i++) {
 			// Every direct child of each area must carry Interactable_j, since the GetComponent
 			// result is used without a check.
-			for (int i4 = arrayOfAreaUnderConsidration[i3j].transform.childCount, i4j=0; i4j < i4; i4j++) {
-				if (arrayOfAreaUnderConsidration [i3j].transform.childCount != 0) {
-					arrayOfAreaUnderConsidration [i3j].transform.GetChild (i4j).GetComponent<Interactable_j> ().isAllowToDrag = false;
+			for (int childCount = arrayOfAreaUnderConsidration[i].transform.childCount, j=0; j < childCount; j++) {
+				if (arrayOfAreaUnderConsidration [i].transform.childCount != 0) {
+					arrayOfAreaUnderConsidration [i].transform.GetChild (j).GetComponent<Interactable_j> ().isAllowToDrag = false;
 				}
 			}
 		}
@@ -101,9 +101,9 @@ public class LockerObject_j : MonoBehaviour {
 	void UnlockObjects()
 	{
 		//UnLocking process..
-		for (int i3 = arrayOfAreaUnderConsidration.Length, i3j=0; i3j < i3; i3j++) {
-			for (int i4 = arrayOfAreaUnderConsidration[i3j].transform.childCount, i4j=0; i4j < i4; i4j++) {
-				arrayOfAreaUnderConsidration [i3j].transform.GetChild (i4j).GetComponent<Interactable_j> ().isAllowToDrag = true;
+		for (int areaCount = arrayOfAreaUnderConsidration.Length, i=0; i < areaCount; i++) {
+			for (int childCount = arrayOfAreaUnderConsidration[i].transform.childCount, j=0; j < childCount; j++) {
+				arrayOfAreaUnderConsidration [i].transform.GetChild (j).GetComponent<Interactable_j> ().isAllowToDrag = true;
 			}
 		}
 		for(int j=0;j<arrayOfAreaUnderConsidration.Length;j++){
