@@ -96,8 +96,6 @@ public class BlackBoardObject_j : MonoBehaviour
         {
             CameraMovement_j.stop = false;
 
-            GameObject selectedPhotoFrame = selectedItem_j;
-
             selectedItem_j = null;
             stop = false;
         }

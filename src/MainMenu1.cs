@@ -44,7 +44,7 @@ public class MainMenu1 : MonoBehaviour
     public void Yess()
     {
         print("yes");
-        Application.Quit(); ;
+        Application.Quit();
     }
     public void CloseBtn()
     {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Timers;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
@@ -16,7 +15,6 @@ public class UniversalDownButton : MonoBehaviour
 	public AudioSource Drumy;
 	int counter;
 	int charactercounts=0;
-	private static TweenCallback hp;
 	void Start()
 	{
 	}

@@ -10,7 +10,7 @@ public class clockMovement : MonoBehaviour
     }
     public void clockIncrement()
     {
-        transform.GetChild(1).transform.DORotate(new Vector3(0, 0, transform.GetChild(1).gameObject.transform.rotation.eulerAngles.z - 90.0f / 60), 3, RotateMode.Fast);
+        transform.GetChild(1).DORotate(new Vector3(0, 0, transform.GetChild(1).rotation.eulerAngles.z - 90.0f / 60), 3, RotateMode.Fast);
     }
 
     // Update is called once per frame
