@@ -25,10 +25,10 @@ public class SelectionScene : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Camera.main.aspect = 1.5f;
-		InitailSetting ();
+		InitialSetting ();
 	}
 
-	void InitailSetting()
+	void InitialSetting()
 	{
 	
 		Lift.transform.position = new Vector3 (0.25f, 2.67f, 0f);
@@ -42,11 +42,11 @@ public class SelectionScene : MonoBehaviour {
 		});
 	}
 
-	public void ButtonForLift(int temp)
+	public void ButtonForLift(int level)
 	{
             // Camera movement is switched off so the tween below alone controls the camera.
             Camera.main.GetComponent<CameraMovement_j> ().enabled = false;
-            GameManager.Instance.lv = temp;
+            GameManager.Instance.lv = level;
             LiftButton1.GetComponent<Button> ().enabled = false;
             LiftButton2.GetComponent<Button> ().enabled = false;
             door1.transform.DOLocalMoveX (-0.508f, 1).SetDelay(0.5f);

@@ -90,18 +90,18 @@ public class StateSaverAndLoader : MonoBehaviour
                 }
             }
 
-            Vector3 ppp = Vector3.zero;
-            ppp.x = levelData.CameraX;
-            ppp.y = myCamera.transform.position.y;
-            ppp.z = myCamera.transform.position.z;
-            myCamera.transform.position = ppp;
+            Vector3 cameraPosition = Vector3.zero;
+            cameraPosition.x = levelData.CameraX;
+            cameraPosition.y = myCamera.transform.position.y;
+            cameraPosition.z = myCamera.transform.position.z;
+            myCamera.transform.position = cameraPosition;
             for (int i = 0; i < arrayOfObjectStateToSave.Length; i++)
             {
-                Vector3 temp = Vector3.zero;
-                temp.x = levelData.arrayOfPositionsX[i];
-                temp.y = levelData.arrayOfPositionsY[i];
-                temp.z = 0;
-                arrayOfObjectStateToSave[i].transform.localPosition = temp;
+                Vector3 localPosition = Vector3.zero;
+                localPosition.x = levelData.arrayOfPositionsX[i];
+                localPosition.y = levelData.arrayOfPositionsY[i];
+                localPosition.z = 0;
+                arrayOfObjectStateToSave[i].transform.localPosition = localPosition;
                 arrayOfObjectStateToSave[i].isAllowToDrag = levelData.arrayOfIsAllowToDrag[i];
                 arrayOfObjectStateToSave[i].gameObject.SetActive(levelData.arrayOfActiveStatus[i]);
                 arrayOfObjectStateToSave[i].transform.DOPause();

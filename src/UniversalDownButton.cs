@@ -573,34 +573,34 @@ public class UniversalDownButton : MonoBehaviour
 		}
 	}
 
-	public void Previousbtn(int temp)
+	public void Previousbtn(int buttonNumber)
 	{
 		
 		StateSaverAndLoader.instance.SaveTheState();
 		if (SceneManager.GetActiveScene().name == "0.2ITofficeRecepetionScene")
 		{
 			
-			if(temp == 1)
+			if(buttonNumber == 1)
 			{
 				
 				GameManager.Instance.lv = 5;
 				SceneManager.LoadSceneAsync(10);
 			}
-			if(temp == 2)
+			if(buttonNumber == 2)
 			{
 				
 				GameManager.Instance.lv = 3;
 				SceneManager.LoadSceneAsync(10);
 			}
 
-			if(temp == 3)
+			if(buttonNumber == 3)
 			{
 				GameManager.Instance.lv = 1;
 				SceneManager.LoadSceneAsync(10);
 		
 			}
 
-			if(temp == 4)
+			if(buttonNumber == 4)
 			{
 				GameManager.Instance.lv = 4;
 				SceneManager.LoadSceneAsync(10);
@@ -628,23 +628,23 @@ public class UniversalDownButton : MonoBehaviour
 		else if (SceneManager.GetActiveScene().name == "0.6RecepetionScene2")
 		{
 			
-			if (temp==1)
+			if (buttonNumber==1)
 			{
 				GameManager.Instance.lv = 7;
 				SceneManager.LoadSceneAsync(10);
 				
 			}
-			if (temp==2)
+			if (buttonNumber==2)
 			{
 				GameManager.Instance.lv = 8;
 				SceneManager.LoadSceneAsync(10);
 			}
-			if (temp==3)
+			if (buttonNumber==3)
 			{
 				GameManager.Instance.lv = 9;
 				SceneManager.LoadSceneAsync(10);
 			}
-			if (temp==4)
+			if (buttonNumber==4)
 			{
 				GameManager.Instance.lv = 1;
 				SceneManager.LoadSceneAsync(10);
@@ -659,12 +659,12 @@ public class UniversalDownButton : MonoBehaviour
 		}
 		else if (SceneManager.GetActiveScene().name == "0.8ChangingRoomScene")
 		{
-			if (temp==2)
+			if (buttonNumber==2)
 			{
 				GameManager.Instance.lv = 9;
 				SceneManager.LoadSceneAsync(10);
 			}
-			if (temp==1)
+			if (buttonNumber==1)
 			{
 				GameManager.Instance.lv = 6;
 				SceneManager.LoadSceneAsync(10);
